@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using Microsoft.Win32;
 using System.IO;
+using TalbeVan;
 
 namespace TristationCustomLib
 {
