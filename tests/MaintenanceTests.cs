@@ -31,10 +31,23 @@ public class MaintenanceTests : IDisposable
 
     public void Dispose()
     {
-        // Mono forgets an open key only when that very key is deleted, so each goes by name.
+        // Mono forgets an open key only when that very key is deleted, so each goes by name,
+        // deepest first, and then each parent that it leaves empty, up to SOFTWARE.
+        storedKeys.Reverse();
         foreach (string keyPath in storedKeys)
-            Registry.LocalMachine.DeleteSubKeyTree(keyPath, false);
-        Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Fenvirix", false);
+        {
+            string path = keyPath.TrimEnd('\\');
+            Registry.LocalMachine.DeleteSubKeyTree(path, false);
+            while ((path = path.Substring(0, path.LastIndexOf('\\'))).Contains("\\"))
+            {
+                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(path))
+                {
+                    if (key == null || key.SubKeyCount > 0 || key.ValueCount > 0)
+                        break;
+                }
+                Registry.LocalMachine.DeleteSubKey(path);
+            }
+        }
         Directory.Delete(noticeFolder, true);
     }
 
