@@ -23,6 +23,26 @@ namespace TalbeVan
          /// </summary>
          [DllImportAttribute("user32.dll")]
         public static extern int ExitWindowsEx(int uFlags, int dwReason);
+
+        // One privilege with its attributes, laid out as the advapi32 TOKEN_PRIVILEGES structure.
+        [StructLayout(LayoutKind.Sequential, Pack = 1)]
+        struct TokPriv1Luid
+        {
+            public int Count;
+            public long Luid;
+            public int Attr;
+        }
+        const int SE_PRIVILEGE_ENABLED = 0x2;
+        const int TOKEN_QUERY = 0x8;
+        const int TOKEN_ADJUST_PRIVILEGES = 0x20;
+        [DllImport("advapi32.dll", SetLastError = true)]
+        static extern bool OpenProcessToken(IntPtr processHandle, int desiredAccess, out IntPtr tokenHandle);
+        [DllImport("advapi32.dll", SetLastError = true)]
+        static extern bool LookupPrivilegeValue(string systemName, string name, out long luid);
+        [DllImport("advapi32.dll", SetLastError = true)]
+        static extern bool AdjustTokenPrivileges(IntPtr tokenHandle, bool disableAll, ref TokPriv1Luid newState, int bufferLength, IntPtr previousState, IntPtr returnLength);
+        [DllImport("kernel32.dll", SetLastError = true)]
+        static extern bool CloseHandle(IntPtr handle);
         /// <summary>
         /// Set only by Alt+F4 so the Closing handler can cancel that one close and then clear the
         /// flag.
@@ -186,12 +206,15 @@ namespace TalbeVan
         {
             string from_Path = Environment.CurrentDirectory + "\\Bnd.txt";
             string ubkey = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\" + prodid;
-            // If the key or its InstallLocation value is absent, key or the path is null and the
-            // copy fails with an exception.
-            Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(ubkey);
-            string InstallLocation = (string)key.GetValue("InstallLocation");
-            string to_Path = InstallLocation + "\\Fenvirix\\Safety Validator\\Programs\\Bnd.txt";
-            System.IO.File.Copy(from_Path, to_Path, true);
+            // If the key or its InstallLocation value is absent, there is no folder to copy to and
+            // the copy is skipped.
+            using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(ubkey))
+            {
+                string InstallLocation = key == null ? null : (string)key.GetValue("InstallLocation");
+                if (string.IsNullOrEmpty(InstallLocation)) return;
+                string to_Path = InstallLocation + "\\Fenvirix\\Safety Validator\\Programs\\Bnd.txt";
+                System.IO.File.Copy(from_Path, to_Path, true);
+            }
         }
         
         private void FinishButtonClick(object sender, RoutedEventArgs e)
@@ -201,6 +224,13 @@ namespace TalbeVan
             // the window closes either way.
             if (restartYes.IsChecked == true && restartYes.Visibility == Visibility.Visible)
             {
+                // A restart needs the shutdown privilege enabled in this process's token.
+                IntPtr token;
+                TokPriv1Luid privilege = new TokPriv1Luid { Count = 1, Attr = SE_PRIVILEGE_ENABLED };
+                OpenProcessToken(System.Diagnostics.Process.GetCurrentProcess().Handle, TOKEN_ADJUST_PRIVILEGES | TOKEN_QUERY, out token);
+                LookupPrivilegeValue(null, "SeShutdownPrivilege", out privilege.Luid);
+                AdjustTokenPrivileges(token, false, ref privilege, 0, IntPtr.Zero, IntPtr.Zero);
+                CloseHandle(token);
                 ExitWindowsEx(2, 0);
             }
         }
