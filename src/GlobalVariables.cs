@@ -219,7 +219,7 @@ namespace TalbeVan
             set
             {
                 _apprun = value;
-                OnPropertyChanged("Run");
+                OnPropertyChanged("AppRun");
             }
         }
         public bool ReadXML

@@ -150,6 +150,7 @@ namespace TalbeVan
                         if (myAppVersion != null)
                         {
                             myVersion = myAppVersion.GetValue("AppVersion").ToString();
+                            myAppVersion.Close();
                             myVersionArr = myVersion.Split(mychars);
                             // The major part is a string, so "{0:00}" leaves it as written. The
                             // minor part is padded to two digits. "4.9.2" gives "4092" and
@@ -173,6 +174,7 @@ namespace TalbeVan
                     }
                 }
 
+                regKey.Close();
                 return bResult;
             }
             catch
@@ -193,7 +195,7 @@ namespace TalbeVan
         {
             TheList = new ObservableCollection<GlobalVariables.BoolStringClass>();
             bool bResult = false;
-            RegistryKey regKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Fenvirix\\Fenvirix Report Generator");
+            RegistryKey regKey = null;
             string installedPath = null;
 
             try
@@ -213,6 +215,7 @@ namespace TalbeVan
                     bResult = true;
                 }
 
+                regKey.Close();
                 return bResult;
             }
             catch

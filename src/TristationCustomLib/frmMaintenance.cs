@@ -23,7 +23,7 @@ namespace TristationCustomLib
 
             string sAppData=null;
             RegistryKey rkApp = Registry.LocalMachine;
-            RegistryKey mysubkey;
+            RegistryKey mysubkey = null;
 
             // AppType is lowered before each comparison, so the product name constants must be
             // lowercase or no branch matches.
@@ -96,6 +96,8 @@ namespace TristationCustomLib
                 GlobalVariables.GlobalValue.UserInfo = mysubkey.GetValue(GlobalVariables.AppUserName, GlobalVariables.GlobalValue.UserInfo).ToString();
                 GlobalVariables.GlobalValue.UserOrgs = mysubkey.GetValue(GlobalVariables.AppUserCompany, GlobalVariables.GlobalValue.UserOrgs).ToString();
             }
+
+            if (mysubkey != null) mysubkey.Close();
 
             // This is set on every path, including when no AppType matches.
             SharedState[WWInstaller.StateConstants.SKIPTHISFORM] = "true";
