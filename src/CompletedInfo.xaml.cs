@@ -82,8 +82,7 @@ namespace TalbeVan
             this.Title = GlobalVariables.SetWindowTitle(appName);
             
             string action = windowProperties[WWInstaller.StateConstants.INSTALLACTION].ToString();
-            WWInstaller.FeatureCollection listofFeatures = null;
-            listofFeatures = State[WWInstaller.StateConstants.LISTFEATURENODES] as WWInstaller.FeatureCollection;
+            WWInstaller.FeatureCollection listofFeatures = State[WWInstaller.StateConstants.LISTFEATURENODES] as WWInstaller.FeatureCollection;
             // Each node overwrites prodid, so the last feature's product GUID is the one used for
             // the registry lookup.
             foreach (WWInstaller.FeatureNode featureNode in listofFeatures)

@@ -328,9 +328,7 @@ namespace TalbeVan
 
         public static string SetWindowTitle(string productName)
         {
-            string title = string.Format("{0} {1}", productName, Resources.FenvirixNGResource.IDS_APP_Title);
-
-            return title;
+            return string.Format("{0} {1}", productName, Resources.FenvirixNGResource.IDS_APP_Title);
         }
         #endregion Static UI Class
 

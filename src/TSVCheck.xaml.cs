@@ -133,8 +133,6 @@ namespace TalbeVan
             char[] mychars = { '.' };
             string myNewFormat = null;
 
-            string sRegkey= null;
-
             try
             {
 
@@ -144,8 +142,7 @@ namespace TalbeVan
                 {
                     foreach (string subKeyName in regKey.GetSubKeyNames())
                     {
-                        sRegkey = subKeyName;
-                        myAppVersion = regKey.OpenSubKey(sRegkey);
+                        myAppVersion = regKey.OpenSubKey(subKeyName);
 
                         if (myAppVersion != null)
                         {
@@ -156,14 +153,14 @@ namespace TalbeVan
                             // minor part is padded to two digits. "4.9.2" gives "4092" and
                             // "4.15.0" gives "4150". MinEmulatorVer only has its dots removed, so
                             // it needs a two-digit minor to line up.
-                            myNewFormat = string.Format("{0:00}", myVersionArr[0].ToString());
+                            myNewFormat = string.Format("{0:00}", myVersionArr[0]);
                             // An AppVersion with fewer than three parts throws here, which ends
                             // the whole scan with false.
                             if (myVersionArr[1].Length == 1)
-                                myNewFormat += "0" + myVersionArr[1].ToString();
+                                myNewFormat += "0" + myVersionArr[1];
                             else
-                                myNewFormat += myVersionArr[1].ToString();
-                            myNewFormat += myVersionArr[2].ToString();
+                                myNewFormat += myVersionArr[1];
+                            myNewFormat += myVersionArr[2];
 
                             if (Convert.ToDouble(myNewFormat) >= Convert.ToDouble(GlobalVariables.GlobalValue.MinEmulatorVer.Replace(".", "")))
                             {

@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using System.Windows.Controls;
 using System.ComponentModel;
 using Ixvoto.TCXLicenseLib;
-using System.Windows.Input;
 
 namespace TalbeVan
 {
@@ -127,8 +126,8 @@ namespace TalbeVan
 
         private void UserinfoNextClick(object sender, RoutedEventArgs e)
         {
-            GlobalVariables.GlobalValue.UserInfo = txtUserName.Text.ToString();
-            GlobalVariables.GlobalValue.UserOrgs = txtOrgName.Text.ToString();
+            GlobalVariables.GlobalValue.UserInfo = txtUserName.Text;
+            GlobalVariables.GlobalValue.UserOrgs = txtOrgName.Text;
             DialogResult = true;
             this.Close();
         }

@@ -32,7 +32,7 @@ namespace TalbeVan
 
             // For the "warning" product type the page sets SKIPTHISFORM to 1; otherwise uninstall
             // sets it to 0, and other actions leave any earlier value in place.
-            bool isWarning = GlobalVariables.GlobalValue.AppType.ToString().ToLower() == "warning";
+            bool isWarning = GlobalVariables.GlobalValue.AppType.ToLower() == "warning";
             if (isWarning)
             {
                 windowProperties[WWInstaller.StateConstants.SKIPTHISFORM] = 1;

@@ -324,7 +324,7 @@ namespace TalbeVan.Forms
             // The BACK flag must be set before DialogResult closes the window. The assignments
             // below still run before ShowDialog returns to the host, so the host sees the saved
             // values.
-            windowProperties[(string)WWInstaller.StateConstants.BACK] = "true";
+            windowProperties[WWInstaller.StateConstants.BACK] = "true";
             DialogResult = true;
             GlobalVariables.GlobalValue.LicenseValue = txtLicenseKey.Text.ToString();
             GlobalVariables.GlobalValue.PON = txtPurchaseOrNo.Text.ToString();
@@ -427,7 +427,6 @@ namespace TalbeVan.Forms
         }
         public bool IsValidPhoneno(string strIn)
         {
-            var n = strIn.Length;
             try
             {
                 strIn = Regex.Replace(strIn, @"(@)(.+)$", this.DomainMapper,

@@ -27,7 +27,7 @@ namespace TristationCustomLib
 
             // AppType is lowered before each comparison, so the product name constants must be
             // lowercase or no branch matches.
-            if (GlobalVariables.GlobalValue.AppType.ToString().ToLower() == GlobalVariables.TristationProductName)
+            if (GlobalVariables.GlobalValue.AppType.ToLower() == GlobalVariables.TristationProductName)
             {
                 // CreateSubKey opens the key for writing and creates it if absent, so this needs
                 // write access to LocalMachine.
@@ -49,7 +49,7 @@ namespace TristationCustomLib
                 }
             }
 
-            if (GlobalVariables.GlobalValue.AppType.ToString().ToLower() == GlobalVariables.EnDMProductName)
+            if (GlobalVariables.GlobalValue.AppType.ToLower() == GlobalVariables.EnDMProductName)
             {
                 mysubkey = rkApp.CreateSubKey(GlobalVariables.EnDMRegistryPath + GlobalVariables.GlobalValue.AppVers);
                 GlobalVariables.GlobalValue.UserInfo = mysubkey.GetValue(GlobalVariables.AppUserName, GlobalVariables.GlobalValue.UserInfo).ToString();
@@ -64,7 +64,7 @@ namespace TristationCustomLib
 
             }
 
-            if (GlobalVariables.GlobalValue.AppType.ToString().ToLower() == GlobalVariables.SOEProductName)
+            if (GlobalVariables.GlobalValue.AppType.ToLower() == GlobalVariables.SOEProductName)
             {
                 mysubkey = rkApp.CreateSubKey(GlobalVariables.SOERegistryPath + GlobalVariables.GlobalValue.AppVers);
                 GlobalVariables.GlobalValue.UserInfo = mysubkey.GetValue(GlobalVariables.AppUserName, GlobalVariables.GlobalValue.UserInfo).ToString();
@@ -82,14 +82,14 @@ namespace TristationCustomLib
             }
 
             // Only user and company are read here; no notice text is loaded.
-            if (GlobalVariables.GlobalValue.AppType.ToString().ToLower() == GlobalVariables.DDEProductName)
+            if (GlobalVariables.GlobalValue.AppType.ToLower() == GlobalVariables.DDEProductName)
             {
                 mysubkey = rkApp.CreateSubKey(GlobalVariables.DDERegistryPath + GlobalVariables.GlobalValue.AppVers);
                 GlobalVariables.GlobalValue.UserInfo = mysubkey.GetValue(GlobalVariables.AppUserName, GlobalVariables.GlobalValue.UserInfo).ToString();
                 GlobalVariables.GlobalValue.UserOrgs = mysubkey.GetValue(GlobalVariables.AppUserCompany, GlobalVariables.GlobalValue.UserOrgs).ToString();
             }
 
-            if (GlobalVariables.GlobalValue.AppType.ToString().ToLower() == GlobalVariables.RPTGENProductName)
+            if (GlobalVariables.GlobalValue.AppType.ToLower() == GlobalVariables.RPTGENProductName)
             {
                 // This key has no AppVers suffix, so every version reads the same key.
                 mysubkey = rkApp.CreateSubKey(GlobalVariables.RPTGENRegistryPath);
