@@ -36,13 +36,13 @@ namespace TalbeVan
             // or a non-numeric part throws.
             string ostype = GlobalVariables.GetOSFriendlyName();
             string[] numbers = ostype.Split('.');
-            bool isWin71 = Convert.ToInt32(numbers[0]) >= 10;
+            bool isWin10 = Convert.ToInt32(numbers[0]) >= 10;
             bool isWin61 = Convert.ToInt32(numbers[0]) >= 6 && Convert.ToInt32(numbers[1]) >= 1;
             bool isDDE = GlobalVariables.GlobalValue.AppType.ToLower() == GlobalVariables.DDEProductName;
             bool isXML = GlobalVariables.GlobalValue.AppType.ToLower() == GlobalVariables.APIXMLProductName;
             // The page is skipped only for the DDE or XML product types when the version is below
             // 6.1; otherwise the skip flag is left as it was.
-            if ((!isWin71 && !isWin61 ) && (isDDE || isXML))
+            if ((!isWin10 && !isWin61 ) && (isDDE || isXML))
             {
                 windowProperties[WWInstaller.StateConstants.SKIPTHISFORM] = 1;
             }

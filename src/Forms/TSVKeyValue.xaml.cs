@@ -342,11 +342,11 @@ namespace TalbeVan.Forms
         private void LincenseKeyCancelClick(object sender, RoutedEventArgs e)
         {
 
-            WWInstaller.NextGen.CancelForm dlg3 = new WWInstaller.NextGen.CancelForm(windowProperties);
+            WWInstaller.NextGen.CancelForm cancelForm = new WWInstaller.NextGen.CancelForm(windowProperties);
             // A null dialog result converts to false, so closing the cancel prompt without a
             // choice also ends this form with false. A true result deletes the stored key and
             // keeps this form open.
-            var result = Convert.ToBoolean(dlg3.ShowDialog());
+            var result = Convert.ToBoolean(cancelForm.ShowDialog());
             if (result == false)
             {
                 DialogResult = result;
